@@ -42,7 +42,7 @@ public class TaskManager : MonoBehaviour
     public Animator TimerStatus;
     public Text TimerStatus_text;
     /// <summary>
-    /// The index order matters throughout TaskManager. Finished tasks are given index 1 (Ready) and
+    /// The index order matters throughout TaskManager. Finished tasks are given index 0 (Complete) and
     /// tasks left out of a level are given index 2 (Not Ready).
     /// </summary>
     public Sprite[] TaskStates; //0 - Complete, 1 - Ready, 2 - Not Ready
@@ -85,26 +85,26 @@ public class TaskManager : MonoBehaviour
         if (task == Pitstop.Fuel)
         {
             PitstopTasks.FuelStatus = true;
-            PitstopTasks.Fuel.sprite = TaskStates[1];
+            PitstopTasks.Fuel.sprite = TaskStates[0];
         }
 
         //Tires Task
         else if (task == Pitstop.Tires)
         {
             PitstopTasks.TireStatus = true;
-            PitstopTasks.Tires.sprite = TaskStates[1];
+            PitstopTasks.Tires.sprite = TaskStates[0];
         }
 
         else if (task == Pitstop.Windshield)
         {
             PitstopTasks.WindshieldStatus = true;
-            PitstopTasks.Windshield.sprite = TaskStates[1];
+            PitstopTasks.Windshield.sprite = TaskStates[0];
         }
 
         else if (task == Pitstop.Radiator)
         {
             PitstopTasks.RadiatorStatus = true;
-            PitstopTasks.Radiator.sprite = TaskStates[1];
+            PitstopTasks.Radiator.sprite = TaskStates[0];
         }
 
         Audio.PlayOneShot(Clips[0]);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CrewMember : MonoBehaviour
+{
+    public Renderer body;
+    public Renderer Helmet;
+}
