@@ -75,12 +75,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T component = GetComponent<T>();
-            foreach (Transform child in transform.children)
-            {
-                if (component != null)
-                    break;
-                component = child.gameObject.GetComponentInChildren<T>();
-            }
+            for (int i = 0; component == null && i < transform.children.Count; i++)
+                component = transform.children[i].gameObject.GetComponentInChildren<T>();
             return component;
         }
     }
