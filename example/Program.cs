@@ -72,9 +72,11 @@ bool Press(GameObject control, Action handler)
 
 bool Slide(UnityEngine.UI.Slider slider, float value, Action handler)
 {
-    if (slider.gameObject.activeInHierarchy)
+    return Press(slider.gameObject, () =>
+    {
         slider.value = value;
-    return Press(slider.gameObject, handler);
+        handler();
+    });
 }
 
 string Screen()

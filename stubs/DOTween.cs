@@ -51,7 +51,7 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToList())
             {
                 t.elapsed += Time.deltaTime;
-                float k = t.duration > 0 ? Math.Min(1f, t.elapsed / t.duration) : 1f;
+                float k = Math.Min(1f, t.elapsed / t.duration);
                 t.target.rotation.eulerAngles = new Vector3(t.from.x + (t.to.x - t.from.x) * k,
                     t.from.y + (t.to.y - t.from.y) * k, t.from.z + (t.to.z - t.from.z) * k);
                 if (k >= 1f)

@@ -269,10 +269,11 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (MonoBehaviour b in Behaviours())
+            List<MonoBehaviour> behaviours = GameObject.All.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour b in behaviours)
                 if (awoken.Add(b))
                     Send(b, "Awake");
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
                 if (b.enabled && started.Add(b))
                     Send(b, "Start");
 
@@ -280,8 +281,8 @@ namespace UnityEngine
             now = frames * Step;
             Time.time = (float)now;
             Time.deltaTime = FrameTime;
-            SendAll("FixedUpdate");
-            SendAll("Update");
+            SendAll(behaviours, "FixedUpdate");
+            SendAll(behaviours, "Update");
             foreach (Invocation i in invocations.ToList())
             {
                 if (invocations.Contains(i) && now + Epsilon >= i.next)
@@ -293,7 +294,7 @@ namespace UnityEngine
             foreach (Routine r in routines.ToList())
                 if (now + Epsilon >= r.wakeAt)
                     Resume(r);
-            SendAll("LateUpdate");
+            SendAll(behaviours, "LateUpdate");
         }
 
         internal static void StartCoroutine(IEnumerator body)
@@ -321,14 +322,9 @@ namespace UnityEngine
             invocations.RemoveAll(i => i.owner == owner);
         }
 
-        static List<MonoBehaviour> Behaviours()
+        static void SendAll(List<MonoBehaviour> behaviours, string message)
         {
-            return GameObject.All.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-        }
-
-        static void SendAll(string message)
-        {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
                 if (b.enabled)
                     Send(b, message);
         }

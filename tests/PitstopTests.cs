@@ -16,6 +16,14 @@ public class PitstopTests
         return scene;
     }
 
+    // The level's first task comes up 2 s after the start.
+    static Scene FirstTaskShown(int level)
+    {
+        Scene scene = Start(level);
+        EngineLoop.Run(2);
+        return scene;
+    }
+
     static string Output(Action play)
     {
         TextWriter console = Console.Out;
@@ -152,8 +160,7 @@ public class PitstopTests
     [Fact]
     public void FuelReleasedInWindowCompletesPerfect()
     {
-        Scene scene = Start(1);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(1);
         Assert.Equal(1, scene.Camera.CurrentTarget);
         FillFuel(scene, 3);
         Assert.True(scene.TaskManager.PitstopTasks.FuelStatus);
@@ -165,8 +172,7 @@ public class PitstopTests
     [Fact]
     public void FuelReleasedBelowWindowStaysOpenAndDrains()
     {
-        Scene scene = Start(1);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(1);
         FillFuel(scene, 2);
         float released = scene.Fuel.FuelFill.fillAmount;
         EngineLoop.Run(1);
@@ -178,8 +184,7 @@ public class PitstopTests
     [Fact]
     public void OverFilledFuelAddsTimerPenaltyToLevelTime()
     {
-        Scene scene = Start(1);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(1);
         FillFuel(scene, 3.5f);
         Assert.True(scene.TaskManager.PitstopTasks.FuelStatus);
         Assert.Contains("OVER FILLED", scene.TaskManager.TaskStatus_text.text);
@@ -190,8 +195,7 @@ public class PitstopTests
     [Fact]
     public void JackAndDrillCompleteTiresForFourWheels()
     {
-        Scene scene = Start(3);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(3);
         Assert.Equal(new[] { 2, 3, 4, 5, 6, 7 }, ServiceWheels(scene, 4));
         Assert.True(scene.TaskManager.PitstopTasks.TireStatus);
         Assert.Equal(0, Penalty(scene), 2);
@@ -217,8 +221,7 @@ public class PitstopTests
     [Fact]
     public void JackCountsOnlyFullStrokes()
     {
-        Scene scene = Start(3);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(3);
         Jack(scene, 0.1f);
         Assert.Equal(0, scene.Tires.jackValue);
         Jack(scene, 0.9f);
@@ -233,8 +236,7 @@ public class PitstopTests
     [Fact]
     public void DrillAtWrongEndStartsNoNut()
     {
-        Scene scene = Start(3);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(3);
         PumpJack(scene);
         Drill(scene, 0.9f);
         Assert.False(scene.Wheel.MachineButton.activeSelf);
@@ -247,8 +249,7 @@ public class PitstopTests
     [Fact]
     public void NutTimingEarlyPerfectLate()
     {
-        Scene scene = Start(3);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(3);
         PumpJack(scene);
         Drill(scene, 0.1f);
         TaskManager manager = scene.TaskManager;
@@ -266,8 +267,7 @@ public class PitstopTests
     [Fact]
     public void WiperCleansEachPanelPartThenCompletes()
     {
-        Scene scene = Start(4);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(4);
         Assert.Equal(8, scene.Camera.CurrentTarget);
         EngineLoop.Run(4);
         Assert.True(scene.Windshield.ViperButton.activeSelf);
@@ -282,8 +282,7 @@ public class PitstopTests
     [Fact]
     public void BlowerShownThenCleansRadiator()
     {
-        Scene scene = Start(6);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(6);
         Assert.Equal(9, scene.Camera.CurrentTarget);
         EngineLoop.Run(4.9f);
         Assert.False(scene.Radiator.RadiatorButton.activeSelf);
@@ -298,8 +297,7 @@ public class PitstopTests
     [Fact]
     public void GoRaceWinsWhenRequiredTasksAreDone()
     {
-        Scene scene = Start(1);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(1);
         FillFuel(scene, 3);
         string verdict = Output(scene.TaskManager.GoRace);
         Assert.Contains("won", verdict);
@@ -309,8 +307,7 @@ public class PitstopTests
     [Fact]
     public void GoRaceLosesForEachMissingTask()
     {
-        Scene scene = Start(6);
-        EngineLoop.Run(2);
+        Scene scene = FirstTaskShown(6);
         scene.TaskManager.TaskComplete(Pitstop.Radiator);
         string verdict = Output(scene.TaskManager.GoRace);
         Assert.Contains("Fuel not done", verdict);
