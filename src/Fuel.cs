@@ -47,7 +47,8 @@ public class Fuel : MonoBehaviour
         {
             if (FillStarted)
             {
-                FuelSound.Play();
+                if (!FuelSound.isPlaying)
+                    FuelSound.Play();
                 FuelFill.fillAmount += (float)(0.005);
             }
 

@@ -260,7 +260,7 @@ public class Wheel : MonoBehaviour
 
     void RotateWheel()
     {
-        rotation = Wheels_T.rotation.eulerAngles.z + 60;
+        rotation = NutIndex * 60;
         Wheels_T.DORotate(new Vector3(0, 0, rotation), 1);
     }
 

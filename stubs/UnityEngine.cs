@@ -178,9 +178,11 @@ namespace UnityEngine
     /// <summary>Plays no sound: there is no audio output here.</summary>
     public class AudioSource : Behaviour
     {
-        public void Play() { }
+        public bool isPlaying { get; private set; }
 
-        public void Stop() { }
+        public void Play() { isPlaying = true; }
+
+        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip clip) { }
     }
