@@ -92,7 +92,7 @@ public class Fuel : MonoBehaviour
         else if (FuelFill.fillAmount > 0.8)
         {
             FillEnd = true;
-            TM.ShowTimertatus("<color=red>" + "+2 SEC" + "</color>", 2);
+            TM.ShowTimerStatus("<color=red>" + "+2 SEC" + "</color>", 2);
             TM.ShowTaskStatus("<color=red>" + "OVER FILLED" + "</color>");
             return true;
         }

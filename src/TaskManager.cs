@@ -416,7 +416,7 @@ public class TaskManager : MonoBehaviour
     /// The penalty is added directly to the controller's LevelTime in seconds, before the message
     /// is shown.
     /// </summary>
-    public void ShowTimertatus(string status, float penalty)
+    public void ShowTimerStatus(string status, float penalty)
     {
         gc.LevelTime = gc.LevelTime + penalty;
         TimerStatus_text.text = status;

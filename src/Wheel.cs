@@ -191,14 +191,14 @@ public class Wheel : MonoBehaviour
         // From 10 to 12 ticks (1.0 to 1.2 s) is perfect. Over 12 ticks is late, for +2 s.
         if (WheelAnimTime < 10)
         {
-            TM.ShowTimertatus("<color=red>" + "+1 SEC" + "</color>", 1);
+            TM.ShowTimerStatus("<color=red>" + "+1 SEC" + "</color>", 1);
             TM.ShowTaskStatus("<color=yellow>" + "EARLY" + "</color>");
         }else if (WheelAnimTime >= 10 && WheelAnimTime <= 12)
         {
             TM.ShowTaskStatus("<color=lime>" + "PERFECT" + "</color>");
         }else if (WheelAnimTime > 12)
         {
-            TM.ShowTimertatus("<color=red>" + "+2 SEC" + "</color>", 2);
+            TM.ShowTimerStatus("<color=red>" + "+2 SEC" + "</color>", 2);
             TM.ShowTaskStatus("<color=red>" + "LATE" + "</color>");
         }
 
