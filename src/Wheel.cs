@@ -57,15 +57,15 @@ public class Wheel : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter is passed the jack-side flag. Indices 0 and 1 use cameras 3 and 4, and indices
-    /// 2 and 3 use cameras 6 and 7. Any other index leaves the camera where it is.
+    /// On the left side, indices 0 and 1 use cameras 3 and 4; on the right side, indices 2 and 3
+    /// use cameras 6 and 7. Any other index leaves the camera where it is.
     /// </summary>
-    public void ActivateWheel(bool left)
+    public void ActivateWheel(bool jackRight)
     {
         Wheels.SetActive(true);
         MoveWheeltoPos();
         ActivateDrill();
-        if (!left)
+        if (!jackRight)
         {
             if(index == 0)
             {
@@ -74,7 +74,7 @@ public class Wheel : MonoBehaviour
             {
                 Cam.ForceChangeTarget(4);
             }
-        }else if (left)
+        }else if (jackRight)
         {
             if (index == 2)
             {
