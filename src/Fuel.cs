@@ -13,7 +13,7 @@ public class Fuel : MonoBehaviour
     bool FillStarted;
     bool FillEnd;
     bool FuelFilled;
-    bool OverFuled;
+    bool OverFueled;
 
     TaskManager TM;
     LookAtCamera Cam;

@@ -26,13 +26,13 @@ public class Tires : MonoBehaviour
     LookAtCamera Cam;
     TaskManager TM;
 
-    bool LeftWeel;
+    bool LeftWheel;
    
 
     public void ActivateTireTask()
     {
         TireControls.SetActive(true);
-        LeftWeel = true;
+        LeftWheel = true;
         ActivateJack();
     }
 
