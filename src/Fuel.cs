@@ -49,13 +49,13 @@ public class Fuel : MonoBehaviour
             {
                 if (!FuelSound.isPlaying)
                     FuelSound.Play();
-                FuelFill.fillAmount += (float)(0.005);
+                FuelFill.fillAmount += 0.005f;
             }
 
             else if (!FillStarted)
             {
                 FuelSound.Stop();
-                FuelFill.fillAmount -= (float)(0.005);
+                FuelFill.fillAmount -= 0.005f;
             }
         }
     }
