@@ -50,7 +50,7 @@ public class Radiator : MonoBehaviour
 
     /// <summary>
     /// About 6.5 seconds pass between pressing the blower and the task completing. Nothing here
-    /// guards against a second press during that time, because the button is hidden at line 203.
+    /// guards against a second press during that time, because ActivateBlower hides the button.
     /// </summary>
     IEnumerator RadiatorComplete()
     {

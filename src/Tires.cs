@@ -13,7 +13,7 @@ public class Tires : MonoBehaviour
     public Animator StockBody;
     /// <summary>
     /// These two counters force the slider to go fully up and then fully down for each pump. Six
-    /// full up strokes lower the car's jack task and start the wheel.
+    /// full up strokes finish the jacking and start the wheel.
     /// </summary>
     public int jackValue = 0;
     public int prevJackValue = 0;
